@@ -49,7 +49,7 @@ public static class Game {
 				Engine.Frame();
 				break;
 			case "click" when w.Length == 2 && Click(w[1]):
-			case "pick" when w.Length == 3 && Widget<UIPopupList>(w[1]) is UIPopupList popup && popup.items.Contains(w[2]) && (popup.value = w[2]) != null:
+			case "pick" when w.Length == 3 && Pick(w[1], w[2]):
 				Engine.Frame();
 				break;
 			default:
@@ -74,6 +74,14 @@ public static class Game {
 			.Select(b => (b, handler: b.GetType().GetMethod(name, flags, Type.EmptyTypes))).FirstOrDefault(p => p.handler != null);
 		button.handler?.Invoke(button.b, null);
 		return button.handler != null;
+	}
+
+	/// Picks an item of the popup of that name, which calls its handler.
+	static bool Pick(string name, string item) {
+		var popup = Widget<UIPopupList>(name);
+		if (popup == null || !popup.items.Contains(item)) return false;
+		popup.value = item;
+		return true;
 	}
 
 	static void Show() {

@@ -21,13 +21,18 @@ namespace UnityEngine {
 		internal static double time, loaded;
 		internal static bool quit;
 
-		/// A new run: no objects, time running, the display and input as the player left them at start.
+		/// A new run: no scene yet, time running, the display in its first mode and the saved settings read again.
 		public static void Reset() {
-			objects.Clear(); delayed.Clear(); routines.Clear(); Physics2D.touching.Clear();
+			Unload();
 			scene = frame = 0; pending = -1; time = loaded = 0; quit = false; Time.timeScale = 1;
 			Input.mousePosition = new Vector3(640, 360, 0); Input.held.Clear(); Input.typed.Clear();
 			Screen.SetResolution(1280, 720, false); QualitySettings.vSyncCount = 0; QualitySettings.SetQualityLevel(0);
 			PlayerPrefs.Load();
+		}
+
+		static void Unload() {
+			foreach (var g in objects) g.destroyed = true;
+			objects.Clear(); delayed.Clear(); routines.Clear(); Physics2D.touching.Clear();
 		}
 
 		internal static IEnumerable<GameObject> Live() => objects.Where(g => g.activeInHierarchy);
@@ -53,8 +58,7 @@ namespace UnityEngine {
 
 		public static void Frame() {
 			if (pending >= 0) {
-				foreach (var g in objects) g.destroyed = true;
-				objects.Clear(); delayed.Clear(); routines.Clear(); Physics2D.touching.Clear();
+				Unload();
 				scene = pending; pending = -1; loaded = time;
 				build(scene);
 			}
