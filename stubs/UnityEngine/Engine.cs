@@ -25,8 +25,8 @@ namespace UnityEngine {
 		public static void Reset() {
 			Unload();
 			scene = frame = 0; pending = -1; time = loaded = 0; quit = false; Time.timeScale = 1;
-			Input.mousePosition = new Vector3(640, 360, 0); Input.held.Clear(); Input.typed.Clear();
 			Screen.SetResolution(1280, 720, false); QualitySettings.vSyncCount = 0; QualitySettings.SetQualityLevel(0);
+			Input.mousePosition = new Vector3(Screen.width / 2, Screen.height / 2, 0); Input.held.Clear(); Input.typed.Clear();
 			PlayerPrefs.Load();
 		}
 
@@ -107,7 +107,7 @@ namespace UnityEngine {
 		/// As the engine does, a message reaches private methods too, and an error in one is logged
 		/// without stopping the game.
 		static void Call(MonoBehaviour b, string message, params object[] args) {
-			if (b.Gone || !b.gameObject.activeInHierarchy || !b.enabled || !b.started && message != "Start") return;
+			if (b.Gone || !b.gameObject.activeInHierarchy || !b.enabled || !b.started) return;
 			var key = (b.GetType(), message);
 			if (!messages.TryGetValue(key, out var method))
 				messages[key] = method = key.Item1.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
