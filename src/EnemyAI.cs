@@ -13,7 +13,7 @@ public class EnemyAI : MonoBehaviour {
 	private IngameTimer timer;
 
 	private void Start () {
-		if (Target != null) {
+		if (Target == null && GameObject.FindGameObjectWithTag("Player")) {
 			Target = GameObject.FindGameObjectWithTag("Player").transform;
 		}
 		timer = Object.FindObjectOfType<IngameTimer>();

@@ -60,6 +60,12 @@ public class MenuScript : MonoBehaviour {
 
 		// vsync count
 		QualitySettings.vSyncCount = VsyncCheckbox.value ? 1 : 0;
+
+		// quality level, saved by SetQuality
+		int quality;
+		if (int.TryParse(PlayerPrefs.GetString("Quality"), out quality)) {
+			QualitySettings.SetQualityLevel(quality);
+		}
 	}
 
 	/// <summary>

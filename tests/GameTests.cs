@@ -164,6 +164,10 @@ public class GameTests : IDisposable {
 			var toShip = (Ship.transform.position - e.position).normalized;
 			Assert.True(side.x * toShip.x + side.y * toShip.y > 0.99f);
 		}
+		var spawner = All<SpawnEnemy>()[0];
+		var stray = UnityEngine.Object.Instantiate(spawner.Enemy[0], spawner.transform.position, spawner.transform.rotation).GetComponent<EnemyAI>();
+		Do("wait 0.02");
+		Assert.Equal(Ship.transform, stray.Target);
 	}
 
 	[Fact]
