@@ -25,8 +25,6 @@ public class EnemyAI : MonoBehaviour {
 			yield break;
 		}
 
-		float angle = Quaternion.Angle(transform.rotation, Target.transform.rotation);
-		
 		direction = (transform.position - Target.transform.position).normalized;
 
 		// Direction points from the target to this enemy, so subtracting it steps toward the

@@ -90,8 +90,7 @@ public class PlayerController : MonoBehaviour
 
 
         //mouse move
-        var MousePosition = Input.mousePosition;
-        var Direction = Camera.main.ScreenToWorldPoint(MousePosition);
+        var Direction = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
         //keyboard event
         if (Input.GetKeyDown(KeyCode.Q))

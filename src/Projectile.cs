@@ -37,8 +37,8 @@ public class Projectile : MonoBehaviour
 	{
 	    if (c.gameObject.tag.Contains("Enemy"))
 	        {
-	            var obj = Instantiate(Explosion, transform.position, transform.rotation) as GameObject;
-	            var obj2 = Instantiate(AdditionalExplosion, transform.position, transform.rotation) as GameObject;
+	            var obj = Instantiate(Explosion, transform.position, transform.rotation);
+	            var obj2 = Instantiate(AdditionalExplosion, transform.position, transform.rotation);
 	            Destroy(this.gameObject);
 	            Destroy(obj, 3);
 	            Destroy(obj2, 3);

@@ -24,7 +24,7 @@ public class SpawnEnemy : MonoBehaviour {
 
 			// spawn a random enemy at the spawner's position
 			GameObject ship = Instantiate(Enemy[Random.Range(0, Enemy.Length)], transform.position,
-				transform.rotation) as GameObject;
+				transform.rotation);
 
 			// set the AI type
 			AI = ship.GetComponent <EnemyAI>();
