@@ -16,7 +16,7 @@ public class IngameTimer : MonoBehaviour {
 
 	// private variables
 	private float time;
-	private float lastShot;
+	private float lastTick;
 
 	/// <summary>
 	/// Destroys all existing enemies
@@ -63,10 +63,10 @@ public class IngameTimer : MonoBehaviour {
 		}
 
 		// if a second has passed, subtract it from time
-		if (Time.timeSinceLevelLoad > oneSecond + lastShot && time > 0) {
+		if (Time.timeSinceLevelLoad > oneSecond + lastTick && time > 0) {
 			time--;
 			TimerLabel.text = "Time until next phase: " + time + " seconds";
-			lastShot = Time.timeSinceLevelLoad;
+			lastTick = Time.timeSinceLevelLoad;
 		}
 	}
 }

@@ -37,11 +37,11 @@ public class Projectile : MonoBehaviour
 	{
 	    if (c.gameObject.tag.Contains("Enemy"))
 	        {
-	            var obj = Instantiate(Explosion, transform.position, transform.rotation);
-	            var obj2 = Instantiate(AdditionalExplosion, transform.position, transform.rotation);
+	            var explosion = Instantiate(Explosion, transform.position, transform.rotation);
+	            var additionalExplosion = Instantiate(AdditionalExplosion, transform.position, transform.rotation);
 	            Destroy(this.gameObject);
-	            Destroy(obj, 3);
-	            Destroy(obj2, 3);
+	            Destroy(explosion, 3);
+	            Destroy(additionalExplosion, 3);
 	            // The enemy removed is the parent of the collider hit, so enemy colliders must sit
 	            // on a child object.
 	            Destroy(c.transform.parent.gameObject, 0.05f);

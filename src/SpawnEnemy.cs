@@ -9,7 +9,7 @@ public class SpawnEnemy : MonoBehaviour {
 	public int SpawnLimit = 8;
 
 	// private variables
-	private float lastShot;
+	private float lastSpawn;
 	private EnemyAI AI;
 	private IngameTimer ingameTimer;
 
@@ -52,12 +52,12 @@ public class SpawnEnemy : MonoBehaviour {
 	/// </summary>
 	private void Update () {
 		// check time
-		if (Time.timeSinceLevelLoad > lastShot + SpawnTime) {
+		if (Time.timeSinceLevelLoad > lastSpawn + SpawnTime) {
 			// spawn the enemy then
 			StartCoroutine(Spawn());
 			// Spawns are spaced by SpawnTime, e.g. every 1.5 s. The random wait inside Spawn only
 			// delays the coroutine's end, not the next spawn.
-			lastShot = Time.timeSinceLevelLoad;
+			lastSpawn = Time.timeSinceLevelLoad;
 		}
 	}
 }
