@@ -1,4 +1,4 @@
-// Each job of the game played as a player does it: the example's scenes, driven by typed commands.
+// The game played as a player plays it: the example's scenes, driven by typed commands.
 using System;
 using System.IO;
 using System.Linq;
